@@ -1,6 +1,7 @@
 using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("DeepL.ViewModels.Clipboard.Test")]
+[assembly: InternalsVisibleTo("Clipboard.Example")]
 
 namespace DeepL.ViewModels.Clipboard
 {
