@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reactive.Disposables;
 using DeepL.Models.ActiveWindow;
 using DeepL.Utilities.Native;
 using DeepL.ViewModels.Clipboard;
@@ -17,6 +18,7 @@ namespace Stubs
 
     public sealed class Desktop : INativeMethods, IActiveWindowListener, IClipboardWrapper, IKeyboardSendKeys
     {
+        private static readonly string[] UnicodeTextFormats = { "UnicodeText" };
         private readonly object gate = new object();
         private readonly Dictionary<IntPtr, Window> windows = new Dictionary<IntPtr, Window>();
         private readonly HashSet<IntPtr> clipboardListeners = new HashSet<IntPtr>();
@@ -25,7 +27,6 @@ namespace Stubs
         private int lastHandle;
         private Window front;
         private string clipboardText;
-        private string[] clipboardFormats = Array.Empty<string>();
         private int clipboardSequenceNumber;
 
         public IntPtr ActiveWindowHandle => this.front?.Handle ?? IntPtr.Zero;
@@ -81,7 +82,7 @@ namespace Stubs
         {
             lock (this.gate)
             {
-                return this.clipboardText == null ? null : new ClipboardUnicodeContent(this.clipboardText, this.clipboardFormats);
+                return this.clipboardText == null ? null : new ClipboardUnicodeContent(this.clipboardText, UnicodeTextFormats);
             }
         }
 
@@ -162,7 +163,7 @@ namespace Stubs
                 this.keyboardHooks.Add(hook);
             }
 
-            return System.Reactive.Disposables.Disposable.Create(() =>
+            return Disposable.Create(() =>
             {
                 lock (this.gate)
                 {
@@ -195,7 +196,6 @@ namespace Stubs
             lock (this.gate)
             {
                 this.clipboardText = text;
-                this.clipboardFormats = new[] { "UnicodeText" };
                 this.clipboardSequenceNumber++;
                 notified = this.clipboardListeners
                     .Where(this.hooks.ContainsKey)
