@@ -200,6 +200,7 @@ namespace DeepL.ViewModels.Clipboard
         public void Dispose()
         {
             this.compositeDisposable.Dispose();
+            this.UnhookClipboardListening();
         }
     }
 }
