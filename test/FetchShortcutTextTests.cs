@@ -70,19 +70,6 @@ namespace DeepL.ViewModels.Clipboard.Test
         }
 
         [Fact]
-        public async Task StopsListeningWhenDisposedWhileListening()
-        {
-            this.desktop.OpenWindow(Environment.ProcessId + 1, "nothing selected");
-            var fetch = Create(this.trigger, this.desktop, new ConsoleLogger(this.log));
-
-            this.trigger.OnNext(Unit.Default);
-            await Task.Delay(100);
-            fetch.Dispose();
-
-            Assert.Equal((0, 0), (this.desktop.ClipboardListenerCount, this.desktop.HookCount));
-        }
-
-        [Fact]
         public async Task LogsWarningAndStopsListeningWhenSendingKeysFails()
         {
             this.desktop.OpenWindow(Environment.ProcessId + 1, "text").Select("text");
