@@ -133,11 +133,11 @@ namespace DeepL.ViewModels.Clipboard
             this.nativeMethods.GetWindowThreadProcessId(this.activeWindowListener.ActiveWindowHandle, out var sourceProcessId);
 
             int sequenceNumber = this.nativeMethods.GetClipboardSequenceNumber();
-            var t = this.GetClipboardText((int)sourceProcessId, sequenceNumber);
+            var clipboardText = this.GetClipboardText((int)sourceProcessId, sequenceNumber);
 
             try
             {
-                this.clipboardTexts.OnNext(t);
+                this.clipboardTexts.OnNext(clipboardText);
                 this.logger.Info("Shortcut by Clipboard");
             }
             catch (ObjectDisposedException)
