@@ -152,8 +152,8 @@ namespace DeepL.ViewModels.Clipboard
             {
                 var unicodeText = this.clipboardWrapper.GetContentAsUnicodeText()?.UnicodeText;
 
-                // Any read failure or non-text content gives the Empty value, and the OfType
-                // filter later drops it.
+                // Any read failure or non-text content gives the Empty value, and the sequence
+                // number filter later drops it.
                 if (unicodeText != null)
                 {
                     return new ClipboardShortcutText(sourceProcessId, this.activeWindowListener.ActiveWindowHandle, sequenceNumber, unicodeText);
