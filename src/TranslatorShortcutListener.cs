@@ -40,22 +40,22 @@ namespace DeepL.ViewModels.Clipboard
 
                     var compositeDisposable = new CompositeDisposable();
 
-                    ITrackShortcut observeShortcutTriggering;
+                    ITrackShortcut trackShortcut;
                     // The custom key is used only when it is both enabled and set; otherwise the
                     // default shortcut applies.
                     if (userPreferencesHandling.IsCustomShortcutKeyEnabled
                         && userPreferencesHandling.CustomShortcutKey is { } key)
                     {
-                        observeShortcutTriggering = trackShortcutFactory.CreateSingleKeyTrackShortcut(key);
+                        trackShortcut = trackShortcutFactory.CreateSingleKeyTrackShortcut(key);
                     }
                     else
                     {
-                        observeShortcutTriggering = trackShortcutFactory.CreateDefaultTrackShortcut();
+                        trackShortcut = trackShortcutFactory.CreateDefaultTrackShortcut();
                     }
 
-                    observeShortcutTriggering.DisposeLaterBy(compositeDisposable);
+                    trackShortcut.DisposeLaterBy(compositeDisposable);
 
-                    var result = fetchClipboardTextOnShortcutFactory(observeShortcutTriggering.ObserveShortcutTriggering)
+                    var result = fetchClipboardTextOnShortcutFactory(trackShortcut.ObserveShortcutTriggering)
                         .DisposeLaterBy(compositeDisposable);
 
                     // Assigning disposes the previous tracker and fetcher, so only one setup is
