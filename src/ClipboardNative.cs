@@ -1,4 +1,3 @@
-using System.Diagnostics;
 using DeepL.Models.Translator;
 using DeepL.Utilities.Native;
 
@@ -17,10 +16,6 @@ namespace DeepL.ViewModels.Clipboard
         {
             this.retryClipboardWriter = retryClipboardWriter;
             this.nativeMethods = nativeMethods;
-
-            using (var currentProcess = Process.GetCurrentProcess())
-            {
-            }
         }
 
         public void Copy(string text)
